@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Windows.ApplicationModel.DataTransfer;
 using Windows.Security.Credentials;
 using ZXing;
-using ZXing.Windows.Compatibility;
 
 namespace DalviNia;
 

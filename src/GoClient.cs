@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using System.Text.Encodings.Web; using System.Text.Json; using System.Text.Json.Nodes;
 namespace DalviNia;
-public sealed class BridgeException : IOException { public JsonObject Payload { get; } }
+public sealed class BridgeException(string message, JsonObject payload) : IOException(message) { public JsonObject Payload { get; } = payload; }
 public sealed class GoClient : IAsyncDisposable {
     readonly Process process; readonly BoundedLineReader replies; readonly SemaphoreSlim serial = new(1,1);
     readonly PendingSessionStore pending; readonly SessionRestoration restoration;
@@ -9,7 +9,7 @@ public sealed class GoClient : IAsyncDisposable {
     /// Actions that change the pending sign-in session. After each one, the session is exported
     /// again and saved.
     /// </summary>
-    static readonly HashSet<string> SessionActions = new() { "passwordConnect", "autoConnect", "completePairing", "importRecovery", "cancelPairing", "renewPairing", "forgetPendingSession", "disconnect", "requestAccountDeletion" };
+    static readonly HashSet<string> SessionActions = new() { "passwordConnect", "autoConnect", "completePairing", "importRecovery", "cancelPairing", "regeneratePairing", "vaultReset", "disconnect", "requestAccountDeletion" };
     public GoClient(){
         var dir=Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),"DalviNia","vault"); Directory.CreateDirectory(dir);
         pending = new(dir); restoration = new(pending);
@@ -32,7 +32,7 @@ public sealed class GoClient : IAsyncDisposable {
             try{result=await Invoke(action,args);}catch(Exception error){failure=error;}
             if(SessionActions.Contains(action)){
                 try{
-                    if(failure==null&&action is "forgetPendingSession" or "disconnect" or "requestAccountDeletion"){pending.Write("");restoration.Reauthenticated();return result;}
+                    if(failure==null&&action is "vaultReset" or "disconnect" or "requestAccountDeletion"){pending.Write("");restoration.Reauthenticated();return result;}
                     // The old key could not restore the saved session, so a new sign-in gets a
                     // fresh key.
                     if(restoration.Failed&&action is "passwordConnect" or "autoConnect")DeviceSecret.ResetPendingKey();

@@ -149,7 +149,7 @@ internal sealed class LoginWindow : Window
             {
                 throw new IOException(L10n.Text("请填写邮箱"));
             }
-            await owner.CallCore("requestCode", new JsonObject { ["endpoint"] = "https://api.clipboard-sync.example", ["email"] = email.Text.Trim() });
+            await owner.CallCore("requestCode", new JsonObject { ["endpoint"] = "https://api.pasteboard.example", ["email"] = email.Text.Trim() });
             notice.Text = L10n.Text("已请求验证码，请查看邮箱。");
             resendAfter = DateTime.UtcNow.AddSeconds(60);
             // The timer is created once and ticks until the window closes. Later sends only move

@@ -10,6 +10,8 @@ namespace DalviNia;
 
 public sealed partial class MainWindow
 {
+sealed partial class ClipPreview
+{
     private async Task ToggleFavorite(Button favorite)
     {
         await kl.Action("favourite", new JsonObject { ["clipId"] = Str(clip, "id", "") });
@@ -31,4 +33,5 @@ public sealed partial class MainWindow
     {
         await kl.Run(PreviewAction);
     }
+}
 }

@@ -1,7 +1,5 @@
 using System.Text.Json.Nodes;
 using ClipRecord = System.Text.Json.Nodes.JsonObject;
-using DalviNia.Models;
-using DalviNia.Services;
 using Windows.System;
 using Microsoft.UI.Input;
 using Microsoft.UI.Text;
@@ -252,6 +250,7 @@ public sealed partial class MainWindow : Window
             })));
         MenuItem(menu, "移到分组…", () => Run(() => MoveClip(clip)));
         MenuItem(menu, "导出…", () => Run(() => ExportClip(clip)));
+        MenuItem(menu, "分享", () => Run(() => Share(clip)));
         menu.Items.Add(new MenuFlyoutSeparator());
         MenuItem(menu, "删除…", () => Run(() => DeleteClip(clip)));
         TrackMenu(menu);

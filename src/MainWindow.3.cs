@@ -1,5 +1,4 @@
 using System.Text.Json.Nodes;
-using ClipperApp;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;

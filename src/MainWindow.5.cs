@@ -7,6 +7,8 @@ namespace DalviNia;
 
 public sealed partial class MainWindow
 {
+sealed partial class ClipPreview
+{
     /// <summary>
     /// Switches between the reader and an embedded WebView2 in row 1 of root, changing the button
     /// label with each switch.
@@ -60,7 +62,9 @@ public sealed partial class MainWindow
         }
     }
 
-    private async Task ShowAuthorization()
+}
+
+    private async Task Authorization()
     {
         // Keeps the previous pairing when status carries no pendingPairing object.
         pairing = status["pendingPairing"] as System.Text.Json.Nodes.JsonObject ?? pairing;
@@ -72,16 +76,16 @@ public sealed partial class MainWindow
         recover.Click += async (_, _) =>
         {
             var picker = new Windows.Storage.Pickers.FileOpenPicker { SuggestedStartLocation = Windows.Storage.Pickers.PickerLocationId.DocumentsLibrary };
-            WinRT.Interop.InitializeWithWindow.Initialize(picker, WinRT.Interop.WindowNative.GetWindowHandle(window));
+            WinRT.Interop.InitializeWithWindow.Initialize(picker, WinRT.Interop.WindowNative.GetWindowHandle(DialogOwner));
             picker.FileTypeFilter.Add(".cliper");
             var file = await picker.PickSingleFileAsync();
             if (file == null) return;
             // Both steps get the same file in order: the vault is recovered and reloaded before
             // its data is imported.
             await core.Call("recoverVault", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
-            await Load();
+            await Refresh();
             await core.Call("importData", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
-            await Load();
+            await Refresh();
         };
         panel.Children.Add(recover);
         var backup = new Button { Content = L10n.Text("导出恢复文件…") };
@@ -93,19 +97,19 @@ public sealed partial class MainWindow
                 SuggestedStartLocation = Windows.Storage.Pickers.PickerLocationId.DocumentsLibrary,
                 SuggestedFileName = $"Cliper-recovery-{DateTime.Now:yyyy-MM-dd-HHmm}"
             };
-            WinRT.Interop.InitializeWithWindow.Initialize(picker, WinRT.Interop.WindowNative.GetWindowHandle(window));
+            WinRT.Interop.InitializeWithWindow.Initialize(picker, WinRT.Interop.WindowNative.GetWindowHandle(DialogOwner));
             picker.FileTypeChoices.Add("Cliper 恢复文件", [".cliper"]);
             var file = await picker.PickSaveFileAsync();
             if (file == null) return;
             await core.Call("backupVault", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
-            await Dialog(L10n.Text("备份"), new TextBlock { Text = L10n.Text("恢复文件已导出，请保存到安全位置。") });
+            await Dialog(L10n.Text("备份"), new TextBlock { Text = L10n.Text("恢复文件已导出，请保存到安全位置。") }, L10n.Text("完成"));
         };
         panel.Children.Add(backup);
-        // A pending pairing is handed to WaitForAuthorization, and the code box, scan button and
+        // A pending pairing is handed to ShowPairingDialog, and the code box, scan button and
         // grant list are never added.
         if (pairing != null)
         {
-            await WaitForAuthorization(panel);
+            await ShowPairingDialog(panel);
             return;
         }
         // Inserted at the top so the instructions, code box and scan button sit above authNotice
@@ -134,8 +138,8 @@ public sealed partial class MainWindow
                 {
                     // The security settings are shown either way, and a failure is reported
                     // through status error instead of being thrown.
-                    try { await core.Call("cancelPairingBrowserGrant", new System.Text.Json.Nodes.JsonObject { ["id"] = id }); await Load(); await ShowSecuritySettings(); }
-                    catch (Exception error) { status["error"] = error.Message; await ShowSecuritySettings(); }
+                    try { await core.Call("cancelPairingBrowserGrant", new System.Text.Json.Nodes.JsonObject { ["id"] = id }); await Refresh(); await Settings(); }
+                    catch (Exception error) { status["error"] = error.Message; await Settings(); }
                 };
                 panel.Children.Add(cancel);
             }

@@ -5,7 +5,7 @@ using ZXing.QrCode;
 namespace DalviNia;
 public sealed partial class MainWindow : Window
 {
-    async Task Copy(JsonObject clip)
+    async Task CopyClip(JsonObject clip)
     {
         var d = (await core.Call("preview", new JsonObject { ["clipId"] = Str(clip, "id") }))as JsonObject ?? new();
         var pack = new DataPackage { RequestedOperation = DataPackageOperation.Copy };
@@ -28,7 +28,7 @@ public sealed partial class MainWindow : Window
     }
     
     
-    async Task DeleteAccount()
+    internal async Task DeleteAccount()
     {
         var panel = new StackPanel{Spacing=16,MaxWidth=520};
         panel.Children.Add(Palette.Text(L10n.Text("删除将永久移除 Clipper 服务器上的账户、加密历史、附件与设备授权，无法撤销。"),13));
@@ -52,11 +52,11 @@ public sealed partial class MainWindow : Window
     /// </summary>
     async Task<ContentDialogResult> Dialog(string title,UIElement content,string primary)
     { dialogDepth++; var dialog=new ContentDialog{Title=title,Content=content,PrimaryButtonText=primary,CloseButtonText=L10n.Text("取消")}; dialog.XamlRoot=DialogRoot; try{return await dialog.ShowAsync();}finally{dialog.Content=null;dialogDepth--;} }
-    async Task Export(JsonObject clip)
+    async Task ExportClip(JsonObject clip)
     {
         var picker = new Windows.Storage.Pickers.FolderPicker { FileTypeFilter = { "*" } }; InitializeWithWindow.Initialize(picker, WindowNative.GetWindowHandle(DialogOwner)); var folder = await picker.PickSingleFolderAsync(); if (folder == null) return; var target = System.IO.Path.Combine(folder.Path, SafeName(clip)); if (File.Exists(target) || Directory.Exists(target)) if (await Dialog(L10n.Text("目标已存在"),Palette.Text(L10n.Text("导出将覆盖同名内容，是否继续？"),13),L10n.Text("覆盖")) != ContentDialogResult.Primary) return; await core.Call("export", new JsonObject { ["clipId"] = Str(clip, "id"), ["path"] = target }); SetNotice(L10n.Text("已导出"));
     }
-    static async Task<BitmapImage> PngBitmap(byte[] bytes, int width)
+    static async Task<BitmapImage> DecodeImage(byte[] bytes, int width)
     {
         // DetachStream stops the writer's disposal from closing the stream, and the block ends
         // before the seek.

@@ -128,7 +128,7 @@ public sealed partial class MainWindow : Window
                 // Milliseconds left, never below 0. For example, expiresAt 100000, now 95000 and
                 // serverOffset 500 give 4500, shown as "4.5".
                 var remaining = Math.Max(0, Num(pairing, "expiresAt") - Time() - Num(pairing, "serverOffset"));
-                code.Text = L10n.Text("备用授权码 {0} 秒后失效", $"{remaining / 1000.0:0.0}");
+                code.Text = L10n.Template("备用授权码 {0} 秒后失效", $"{remaining / 1000.0:0.0}");
             }
         }
         dialog.Opened += (_, _) =>

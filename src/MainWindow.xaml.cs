@@ -17,7 +17,7 @@ namespace DalviNia;
 
 public sealed partial class MainWindow : Window
 {
-    private async Task PickFilesAsync()
+    private async Task ImportFile()
     {
         var picker = new FileOpenPicker { FileTypeFilter = { "*" } };
         // Pickers in a desktop WinUI app need an owner window handle, or showing them fails.
@@ -26,7 +26,7 @@ public sealed partial class MainWindow : Window
         if (file != null) await ReviewImports(new[] { new ImportItem(file.Name, file.Path, false) });
     }
 
-    private async Task PickFolderAsync()
+    private async Task ImportFolder()
     {
         var picker = new FolderPicker { FileTypeFilter = { "*" } };
         InitializeWithWindow.Initialize(picker, WindowNative.GetWindowHandle(DialogOwner));
@@ -34,7 +34,7 @@ public sealed partial class MainWindow : Window
         if (folder != null) await ReviewImports(new[] { new ImportItem(folder.Name, folder.Path, true) });
     }
 
-    private async Task ImportRecoveryAsync()
+    internal async Task ImportRecoveryAsync()
     {
         var picker = new FileOpenPicker { FileTypeFilter = { ".json" } };
         InitializeWithWindow.Initialize(picker, WindowNative.GetWindowHandle(DialogOwner));
@@ -56,7 +56,7 @@ public sealed partial class MainWindow : Window
         if (!opened) throw new IOException(L10n.Text("此文件暂不支持预览，可导出后使用其他应用打开。"));
     }
 
-    private async Task SaveRecoveryAsync(JsonObject? result)
+    private async Task SaveRecovery(JsonObject? result)
     {
         string? recovery = result?["recovery"]?.ToString();
         // A key from the result does not overwrite one still pending. The pending key is cleared

@@ -14,6 +14,7 @@ using Windows.Storage.Streams;
 using Microsoft.Web.WebView2.Core;
 using System.Text;
 using System.Text.Json;
+using Windows.Security.Credentials;
 
 namespace DalviNia;
 

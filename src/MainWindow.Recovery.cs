@@ -1,0 +1,66 @@
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using System.Text.Json.Nodes;
+
+namespace DalviNia;
+
+public sealed partial class MainWindow : Window
+{
+    AccountRecoveryWindow? accountRecoveryWindow;
+    JsonObject? recoveryRequest;
+    bool recoveryPrompted;
+    bool recoveryPromptActive;
+    // The window whose Closed event is already handled, so repeated shows subscribe only once.
+    AccountRecoveryWindow? recoveryWindowWatched;
+
+    Task ShowAccountRecoveryWindowAsync()
+    {
+        if (accountRecoveryWindow is not { } window) return Task.CompletedTask;
+        if (recoveryWindowWatched != window)
+        {
+            recoveryWindowWatched = window;
+            window.Closed += (_, _) => { accountRecoveryWindow = null; recoveryPromptActive = false; };
+        }
+        recoveryPromptActive = true;
+        window.Activate();
+        Shell.ActivateWindow(window);
+        return Task.CompletedTask;
+    }
+
+    async Task RegenerateAccountRecoveryAsync()
+    {
+        recoveryRequest = await core.Call("regeneratePairing", new JsonObject { ["recovery"] = true }) as JsonObject;
+        if (accountRecoveryWindow is not null && recoveryRequest is not null)
+            await accountRecoveryWindow.Load(recoveryRequest, ShowAccountRecoveryWindowAsync, RegenerateAccountRecoveryAsync, ApproveAccountRecoveryAsync);
+    }
+
+    async Task ApproveAccountRecoveryAsync()
+    {
+        // This device becomes the account's first authorized device; history that no device can
+        // decrypt is dropped, so the user confirms first.
+        if (await Dialog(L10n.Text("授权此设备"), Palette.Text(L10n.Text("无法由任何设备解密的历史将被丢弃，且无法撤销。"), 13, false), L10n.Text("授权此设备")) != ContentDialogResult.Primary) return;
+        var result = await core.Call("approveAccountRecovery", new JsonObject { ["passphrase"] = DeviceSecret.GetOrCreate() });
+        await SaveRecovery(result as JsonObject);
+        accountRecoveryWindow?.Close();
+        await Refresh();
+        if (AccountReady) Shell.ShowPanel();
+    }
+
+    /// <summary>
+    /// Opens the recovery window once for a pending recovery request (the cancelled request, or
+    /// else the current pairing), and closes it once the account is ready.
+    /// </summary>
+    async Task UpdateAccountRecoveryPromptAsync()
+    {
+        if (AccountReady)
+        {
+            accountRecoveryWindow?.Close();
+            return;
+        }
+        var request = Bool(recoveryRequest, "recovery", false) ? recoveryRequest : Bool(pairing, "recovery", false) ? pairing : null;
+        if (request is null || recoveryPrompted || accountRecoveryWindow is not null) return;
+        recoveryPrompted = true;
+        accountRecoveryWindow = new AccountRecoveryWindow();
+        await accountRecoveryWindow.Load(request, ShowAccountRecoveryWindowAsync, RegenerateAccountRecoveryAsync, ApproveAccountRecoveryAsync);
+    }
+}
