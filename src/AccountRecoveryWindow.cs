@@ -20,7 +20,6 @@ internal sealed class AccountRecoveryWindow : Window
     private Func<Task> regenerate = () => Task.CompletedTask;
     private Func<Task> approve = () => Task.CompletedTask;
     private double expiresAt;
-    private bool busy;
 
     public AccountRecoveryWindow()
     {
@@ -71,28 +70,11 @@ internal sealed class AccountRecoveryWindow : Window
     private static double Number(JsonObject value, string key) =>
         double.TryParse(value[key]?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out var number) ? number : 0;
 
-    /// <summary>
-    /// One operation at a time; an exception becomes notice text instead of escaping the handler.
-    /// </summary>
+    // An exception becomes notice text instead of escaping the click handler.
     private async Task Perform(Func<Task> operation)
     {
-        if (busy)
-        {
-            return;
-        }
-        busy = true;
         notice.Text = "";
-        try
-        {
-            await operation();
-        }
-        catch (Exception error)
-        {
-            notice.Text = L10n.Error(error.Message);
-        }
-        finally
-        {
-            busy = false;
-        }
+        try { await operation(); }
+        catch (Exception error) { notice.Text = L10n.Error(error.Message); }
     }
 }

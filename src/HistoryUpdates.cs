@@ -26,13 +26,13 @@ public static class HistoryUpdates
                 current.Add(item);
                 continue;
             }
-            if (current[target]["id"]?.ToString() != id)
+            if ((current[target]["id"]?.ToString() ?? "") != id)
             {
                 var found = -1;
                 // Searches only after target, since earlier positions already match.
                 for (var i = target + 1; i < current.Count; i++)
                 {
-                    if (current[i]["id"]?.ToString() == id) { found = i; break; }
+                    if ((current[i]["id"]?.ToString() ?? "") == id) { found = i; break; }
                 }
                 if (found < 0)
                 {
