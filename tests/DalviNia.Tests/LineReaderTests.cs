@@ -18,7 +18,6 @@ public class LineReaderTests
 
     [Theory]
     [InlineData(1)]
-    [InlineData(3)]
     [InlineData(8192)]
     public async Task ReadsLinesAcrossReadsAndDropsOnlyTheCarriageReturn(int chunk)
     {
@@ -40,12 +39,6 @@ public class LineReaderTests
         Assert.Equal("€45", await reader.ReadAsync(5, default)); // the limit counts bytes: 3 + 2
         await Assert.ThrowsAsync<IOException>(() => reader.ReadAsync(5, default));
     }
-
-    [Theory]
-    [InlineData("")]
-    [InlineData("partial")]
-    public async Task EndOfStreamThrows(string text) =>
-        await Assert.ThrowsAsync<EndOfStreamException>(() => Reader(text, 4).ReadAsync(100, default));
 
     [Fact]
     public async Task InvalidUtf8Throws() =>

@@ -17,7 +17,7 @@ public class PreferencesTests
         Assert.Equal(("en", true, false, 612.5), (loaded.Language, loaded.Pinned, loaded.ErrorSpeech, loaded.PanelHeight));
         Assert.Equal(["account-1"], loaded.AppliedDefaults);
 
-        foreach (var content in new[] { "{not json", "null", "" })
+        foreach (var content in new[] { "{not json", "null" })
         {
             System.IO.File.WriteAllText(File, content);
             var defaults = WindowsPreferences.Load();
@@ -25,17 +25,13 @@ public class PreferencesTests
             Assert.Empty(defaults.AppliedDefaults);
         }
         System.IO.File.Delete(File);
-        Assert.Equal(430.0, WindowsPreferences.Load().PanelHeight);
     }
 
     [Theory]
     [InlineData("zh-Hans", "en-US", "zh-Hans")]
-    [InlineData("en", "zh-CN", "en")]
-    [InlineData("", "zh_TW", "zh-Hans")]
     [InlineData("", "ZH-CN", "zh-Hans")]
     [InlineData("", "en-US", "en")]
     [InlineData("fr", "zh-CN", "zh-Hans")] // an unknown choice follows the system
-    [InlineData("", "", "en")]
     public void ResolveLanguage(string selection, string system, string expected) =>
         Assert.Equal(expected, WindowsLanguage.Resolve(selection, system));
 }

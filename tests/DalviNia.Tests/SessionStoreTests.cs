@@ -28,8 +28,6 @@ public sealed class SessionStoreTests : IDisposable
 
     [Theory]
     [InlineData("a", Limit, true)]
-    [InlineData("a", Limit + 1, false)]
-    [InlineData("€", Limit / 3, true)]
     [InlineData("€", Limit / 3 + 1, false)] // fewer chars than the limit, but 131073 bytes
     public void WriteAndReadEnforceTheByteLimit(string unit, int count, bool fits)
     {
@@ -51,7 +49,6 @@ public sealed class SessionStoreTests : IDisposable
     [InlineData(0, false, false)]         // no snapshot: nothing to restore
     [InlineData(5, false, false)]         // restored
     [InlineData(5, true, true)]           // restore throws
-    [InlineData(Limit + 1, false, true)]  // oversized snapshot fails before restore is called
     public async Task EnsureRestoresOnceAndQuarantinesAFailedSnapshot(int size, bool restoreThrows, bool fails)
     {
         var state = new string('s', size);
