@@ -1,6 +1,5 @@
 namespace DalviNia;
 
-using System.Globalization;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using WinUIEx;
@@ -19,7 +18,7 @@ internal sealed class AccountRecoveryWindow : Window
     // The buttons call whatever the latest Load passed, so loading again never stacks handlers.
     private Func<Task> regenerate = () => Task.CompletedTask;
     private Func<Task> approve = () => Task.CompletedTask;
-    private double expiresAt;
+    private long expiresAt;
 
     public AccountRecoveryWindow()
     {
@@ -56,19 +55,16 @@ internal sealed class AccountRecoveryWindow : Window
         this.approve = approve;
         code.Text = request["code"]?.ToString() ?? "";
         // The deadline is kept in local clock terms: the server's expiry less its offset.
-        expiresAt = Number(request, "expiresAt") - Number(request, "serverOffset");
+        expiresAt = MainWindow.Num(request, "expiresAt") - MainWindow.Num(request, "serverOffset");
         ShowExpiry();
         await show();
     }
 
     private void ShowExpiry()
     {
-        var seconds = Math.Max(0, (int)Math.Ceiling((expiresAt - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) / 1000));
+        var seconds = Math.Max(0, (int)Math.Ceiling((expiresAt - MainWindow.Time()) / 1000.0));
         expiry.Text = L10n.Template("备用授权码 {0} 秒后失效", seconds);
     }
-
-    private static double Number(JsonObject value, string key) =>
-        double.TryParse(value[key]?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out var number) ? number : 0;
 
     // An exception becomes notice text instead of escaping the click handler.
     private async Task Perform(Func<Task> operation)

@@ -99,8 +99,8 @@ public sealed partial class MainWindow
 
     async Task<JsonObject> call(string action, JsonObject? args = null) => await core.Call(action, args) as JsonObject ?? [];
     static bool Bool(JsonObject? value, string key, bool fallback) => value?[key] is JsonValue item && item.TryGetValue<bool>(out var flag) ? flag : fallback;
-    static long Num(JsonObject? value, string key) => long.TryParse(value?[key]?.ToString(), out var number) ? number : 0;
-    static long Time() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+    internal static long Num(JsonObject? value, string key) => long.TryParse(value?[key]?.ToString(), out var number) ? number : 0;
+    internal static long Time() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
     /// <summary>
     /// The device that asks: the pairing's, with the pairing's request time, else this one.

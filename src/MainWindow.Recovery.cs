@@ -10,17 +10,12 @@ public sealed partial class MainWindow : Window
     JsonObject? recoveryRequest;
     bool recoveryPrompted;
     bool recoveryPromptActive;
-    // The window whose Closed event is already handled, so repeated shows subscribe only once.
-    AccountRecoveryWindow? recoveryWindowWatched;
 
     Task ShowAccountRecoveryWindowAsync()
     {
         if (accountRecoveryWindow is not { } window) return Task.CompletedTask;
-        if (recoveryWindowWatched != window)
-        {
-            recoveryWindowWatched = window;
-            window.Closed += (_, _) => { accountRecoveryWindow = null; recoveryPromptActive = false; };
-        }
+        // A reload shows the window again while the prompt is active; the handler is added once.
+        if (!recoveryPromptActive) window.Closed += (_, _) => { accountRecoveryWindow = null; recoveryPromptActive = false; };
         recoveryPromptActive = true;
         window.Activate();
         Shell.ActivateWindow(window);
