@@ -19,6 +19,7 @@ namespace DalviNia {
         }
 
         async protected override void OnLaunched(Microsoft.UI.Xaml.LaunchActivatedEventArgs args) {
+            Resources.MergedDictionaries.Add(new Microsoft.UI.Xaml.Controls.XamlControlsResources());
             UiDiagnostics.Stage("before-app-instance");
             // A second launch forwards its activation to the registered instance and exits before
             // any window is created.

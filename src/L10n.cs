@@ -729,6 +729,6 @@ internal static class L10n
         ["套餐供应和价格以当前线上目录为准；权益以服务端账户信息为准。"] = "Plans and pricing follow the current online catalogue. Your server account determines access.", ["上一页"] = "Previous page", ["下一页"] = "Next page", ["搜索全文"] = "Search full text", ["查找下一个"] = "Find next",
         ["文本预览（不保留原版式）"] = "Text preview (original layout is not preserved)", ["PDF 无法打开；如已加密，请输入密码重试。"] = "Cannot open PDF. If encrypted, enter its password and retry.", ["此文件暂不支持完整预览。"] = "Full preview is unavailable for this format.",
         ["正在加载预览…"] = "Loading preview…", ["网页预览"] = "Web preview", ["原文"] = "Original text",
-        ["备用授权码 {0} 秒后失效"] = "Backup code expires in {0} s", ["无法由任何设备解密的历史将被丢弃，且无法撤销。"] = "History that no device can decrypt will be dropped. This cannot be undone."
+        ["备用授权码 {0} 秒后失效"] = "Backup code expires in {0} s"
     };
 }

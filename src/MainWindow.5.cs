@@ -138,7 +138,7 @@ sealed partial class ClipPreview
                 {
                     // The security settings are shown either way, and a failure is reported
                     // through status error instead of being thrown.
-                    try { await core.Call("cancelPairingBrowserGrant", new System.Text.Json.Nodes.JsonObject { ["id"] = id }); await Refresh(); await Settings(); }
+                    try { await core.Call("cancelPairingBrowserGrant", new System.Text.Json.Nodes.JsonObject { ["grantId"] = id }); await Refresh(); await Settings(); }
                     catch (Exception error) { status["error"] = error.Message; await Settings(); }
                 };
                 panel.Children.Add(cancel);

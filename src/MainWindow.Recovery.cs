@@ -31,9 +31,6 @@ public sealed partial class MainWindow : Window
 
     async Task ApproveAccountRecoveryAsync()
     {
-        // This device becomes the account's first authorized device; history that no device can
-        // decrypt is dropped, so the user confirms first.
-        if (await Dialog(L10n.Text("授权此设备"), Palette.Text(L10n.Text("无法由任何设备解密的历史将被丢弃，且无法撤销。"), 13, false), L10n.Text("授权此设备")) != ContentDialogResult.Primary) return;
         var result = await core.Call("approveAccountRecovery", new JsonObject { ["passphrase"] = DeviceSecret.GetOrCreate() });
         await SaveRecovery(result as JsonObject);
         accountRecoveryWindow?.Close();

@@ -1,5 +1,5 @@
 // Stand-in for the real dalvinia core and its sync/sign-in server: reads one JSON request a line on
-// stdin and writes one JSON reply a line on stdout, as /work/shared/core-protocol.md describes.
+// stdin and writes one JSON reply a line on stdout, as ../shared/core-protocol.md describes.
 using System.IO.Compression;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -71,7 +71,7 @@ sealed partial class Core(Vault vault)
         "devices" => Devices(),
         "revoke" => Revoke(S(a["deviceId"]), S(a["passphrase"])),
         "pairingGrants" => OnAccount((_, account) => new JsonObject { ["requests"] = account["grants"]!.DeepClone() }),
-        "cancelPairingBrowserGrant" => CancelGrant(S(a["id"])),
+        "cancelPairingBrowserGrant" => CancelGrant(S(a["grantId"])),
         "exportRecovery" => ExportRecovery(S(a["passphrase"])),
         "importRecovery" => ImportRecovery(S(a["text"]), S(a["passphrase"])),
         "backupVault" => Backup(S(a["path"])),

@@ -164,4 +164,19 @@ public sealed class CoreLinkTests(SignedInVault vault) : IClassFixture<SignedInV
         Assert.Contains(second.Data("list")!.AsArray(), c => c!["text"]?.ToString() == text);
         Assert.Contains((await client.Call("devices"))!["devices"]!.AsArray(), d => d!["current"]!.GetValue<bool>() == false);
     }
+
+    [Fact]
+    public async Task ABrowserGrantHeldByTheServerIsListedAndCancelledByItsId()
+    {
+        // Written into the server folder as the server holds a grant it gave a browser.
+        var path = Path.Combine(Environment.GetEnvironmentVariable("DALVINIA_SERVER_DIR")!, "server.json");
+        var server = JsonNode.Parse(File.ReadAllText(path))!;
+        var account = server["accounts"]!.AsObject().Select(x => x.Value!).Single(a => a["email"]!.ToString() == SignedInVault.Email);
+        account["grants"]!.AsArray().Add(new JsonObject { ["id"] = "grant_browser" });
+        File.WriteAllText(path, server.ToJsonString());
+
+        Assert.Contains((await client.Call("pairingGrants"))!["requests"]!.AsArray(), g => g!["id"]!.ToString() == "grant_browser");
+        await client.Call("cancelPairingBrowserGrant", new JsonObject { ["grantId"] = "grant_browser" });
+        Assert.Empty((await client.Call("pairingGrants"))!["requests"]!.AsArray());
+    }
 }
