@@ -1,5 +1,4 @@
 using Microsoft.UI.Xaml;
-using Microsoft.UI.Xaml.Controls;
 using System.Text.Json.Nodes;
 
 namespace DalviNia;
