@@ -44,5 +44,7 @@ public static class HistoryUpdates
             // Replaces only on changed content to avoid needless change notifications.
             if (!JsonNode.DeepEquals(current[target], item)) current[target] = item;
         }
+        // Copies left past the end share an id with an earlier item, such as several id-less ones.
+        while (current.Count > incoming.Count) current.RemoveAt(current.Count - 1);
     }
 }

@@ -223,7 +223,8 @@ public sealed partial class MainWindow : Window
             // One entry is evicted first so the cache never grows past 128 images.
             if (thumbnails.Count >= 128) thumbnails.Remove(thumbnails.Keys.First());
             thumbnails[id] = image;
-            target.Source = image;
+            // A card rebuilt while this load ran registered a newer Image, which gets the result.
+            (thumbnailTargets.TryGetValue(id, out var latest) && latest.TryGetTarget(out var shown) ? shown : target).Source = image;
         }
         catch
         {

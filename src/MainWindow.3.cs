@@ -67,7 +67,10 @@ public sealed partial class MainWindow : Window
             loginWindow?.Close();
             previewWindow?.Close();
             ClearPreviews();
+            // The operation already running is awaited so it never calls the disposed core.
+            await operations.WaitAsync();
             await core.DisposeAsync();
+            operations.Release();
         };
         _ = Run(async () =>
         {

@@ -81,11 +81,15 @@ sealed partial class ClipPreview
             var file = await picker.PickSingleFileAsync();
             if (file == null) return;
             // Both steps get the same file in order: the vault is recovered and reloaded before
-            // its data is imported.
-            await core.Call("recoverVault", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
-            await Refresh();
-            await core.Call("importData", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
-            await Refresh();
+            // its data is imported. A failure is shown in authNotice.
+            try
+            {
+                await core.Call("recoverVault", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
+                await Refresh();
+                await core.Call("importData", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
+                await Refresh();
+            }
+            catch (Exception error) { authNotice.Text = L10n.Error(error.Message); }
         };
         panel.Children.Add(recover);
         var backup = new Button { Content = L10n.Text("导出恢复文件…") };
@@ -101,8 +105,14 @@ sealed partial class ClipPreview
             picker.FileTypeChoices.Add("Cliper 恢复文件", [".cliper"]);
             var file = await picker.PickSaveFileAsync();
             if (file == null) return;
-            await core.Call("backupVault", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
-            await Dialog(L10n.Text("备份"), new TextBlock { Text = L10n.Text("恢复文件已导出，请保存到安全位置。") }, L10n.Text("完成"));
+            // The result is shown in authNotice, since a second ContentDialog cannot open over the
+            // one holding this panel.
+            try
+            {
+                await core.Call("backupVault", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
+                authNotice.Text = L10n.Text("恢复文件已导出，请保存到安全位置。");
+            }
+            catch (Exception error) { authNotice.Text = L10n.Error(error.Message); }
         };
         panel.Children.Add(backup);
         // A pending pairing is handed to ShowPairingDialog, and the code box, scan button and

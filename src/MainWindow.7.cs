@@ -14,12 +14,14 @@ public sealed partial class MainWindow : Window
         var qr = AuthorizationScanner.CodeImage(Str(pairing, "qrCode", $"cliper-pair-v1:{Str(pairing, "code", "")}:{Str(pairing, "fingerprint", "")}"));
         var code = new TextBlock { IsTextSelectionEnabled = true, TextWrapping = TextWrapping.WrapWholeWords, FontSize = 22 };
         var fingerprint = new TextBlock { IsTextSelectionEnabled = true, TextWrapping = TextWrapping.WrapWholeWords };
+        var expiry = new TextBlock { TextWrapping = TextWrapping.WrapWholeWords };
         panel.Children.Insert(0, new TextBlock { Text = L10n.Text("使用已授权设备扫描二维码，或在该设备输入下面的授权码。"), TextWrapping = TextWrapping.WrapWholeWords });
         panel.Children.Insert(1, qr);
         panel.Children.Insert(2, code);
         panel.Children.Insert(3, fingerprint);
         panel.Children.Insert(4, DeviceCard(RequestDevice(pairing), true));
         panel.Children.Insert(5, notice);
+        panel.Children.Insert(6, expiry);
         var dialog = new ContentDialog
         {
             Title = L10n.Text("等待设备授权"),
@@ -83,7 +85,8 @@ public sealed partial class MainWindow : Window
         {
             try
             {
-                while (await new PeriodicTimer(TimeSpan.FromSeconds(2)).WaitForNextTickAsync(stop.Token)) await Refresh();
+                using var timer = new PeriodicTimer(TimeSpan.FromSeconds(2));
+                while (await timer.WaitForNextTickAsync(stop.Token)) await Refresh();
             }
             catch (OperationCanceledException) { }
         }
@@ -128,7 +131,7 @@ public sealed partial class MainWindow : Window
                 // Milliseconds left, never below 0. For example, expiresAt 100000, now 95000 and
                 // serverOffset 500 give 4500, shown as "4.5".
                 var remaining = Math.Max(0, Num(pairing, "expiresAt") - Time() - Num(pairing, "serverOffset"));
-                code.Text = L10n.Template("备用授权码 {0} 秒后失效", $"{remaining / 1000.0:0.0}");
+                expiry.Text = L10n.Template("备用授权码 {0} 秒后失效", $"{remaining / 1000.0:0.0}");
             }
         }
         dialog.Opened += (_, _) =>

@@ -49,8 +49,10 @@ public sealed partial class MainWindow : Window
     private async Task PreviewClipAsync(JsonObject clip)
     {
         var path = await ExportTemporary(clip);
-        var file = await StorageFile.GetFileFromPathAsync(path);
-        var opened = await Windows.System.Launcher.LaunchFileAsync(file);
+        // An exported folder clip is opened as a folder, since it cannot be opened as a file.
+        var opened = Directory.Exists(path)
+            ? await Windows.System.Launcher.LaunchFolderAsync(await StorageFolder.GetFolderFromPathAsync(path))
+            : await Windows.System.Launcher.LaunchFileAsync(await StorageFile.GetFileFromPathAsync(path));
         // LaunchFileAsync returns false when no app opens the file, so that is raised as an error
         // with a localized message.
         if (!opened) throw new IOException(L10n.Text("此文件暂不支持预览，可导出后使用其他应用打开。"));

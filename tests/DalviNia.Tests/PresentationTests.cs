@@ -56,6 +56,10 @@ public class PresentationTests
         var current = new ObservableCollection<JsonObject>([new JsonObject { ["text"] = "x" }]);
         HistoryUpdates.Apply(current, [new JsonObject { ["text"] = "x" }]);
         Assert.Single(current);
+        // An id-less copy beyond the incoming ones is removed, so repeated applies do not pile up.
+        current.Add(new JsonObject { ["text"] = "y" });
+        HistoryUpdates.Apply(current, [new JsonObject { ["text"] = "z" }]);
+        Assert.Equal("z", Assert.Single(current)["text"]!.ToString());
     }
 
     // PreviewText
