@@ -37,7 +37,7 @@ sealed partial class ClipPreview
             await current.EnsureCoreWebView2Async();
             // If previewWindow no longer refers to this window when initialisation finishes, the
             // view is left unconfigured and without a source.
-            if (!ReferenceEquals(kl.previewWindow, window)) return;
+            if (!ReferenceEquals(owner.previewWindow, window)) return;
             current.CoreWebView2.Settings.IsWebMessageEnabled = false;
             current.CoreWebView2.NewWindowRequested += (_, e) =>
             {

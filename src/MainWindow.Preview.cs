@@ -22,7 +22,7 @@ public sealed partial class MainWindow
 
     sealed partial class ClipPreview
     {
-        readonly MainWindow kl;
+        readonly MainWindow owner;
         readonly JsonObject clip, preview;
         readonly Uri? uri;
         internal readonly Window window = new();
@@ -36,7 +36,7 @@ public sealed partial class MainWindow
 
         public ClipPreview(MainWindow owner, JsonObject clip, JsonObject preview)
         {
-            kl = owner; this.clip = clip; this.preview = preview;
+            this.owner = owner; this.clip = clip; this.preview = preview;
             uri = ClipPresentation.Link(clip);
             text = new PreviewText(PreviewText.Content(preview));
             root.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
@@ -47,10 +47,10 @@ public sealed partial class MainWindow
 
             var toolbar = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 6 };
             Button favorite = null!;
-            favorite = Palette.Icon(clip["favourite"]?.GetValue<bool>() == true ? "\uE735" : "\uE734", "收藏", () => kl.Run(() => ToggleFavorite(favorite)));
+            favorite = Palette.Icon(clip["favourite"]?.GetValue<bool>() == true ? "\uE735" : "\uE734", "收藏", () => owner.Run(() => ToggleFavorite(favorite)));
             toolbar.Children.Add(favorite);
-            toolbar.Children.Add(Palette.Icon("\uE8C8", "复制", () => kl.Run(() => kl.CopyClip(clip))));
-            toolbar.Children.Add(Palette.Icon("\uE74D", "删除", () => kl.Run(Delete)));
+            toolbar.Children.Add(Palette.Icon("\uE8C8", "复制", () => owner.Run(() => owner.CopyClip(clip))));
+            toolbar.Children.Add(Palette.Icon("\uE74D", "删除", () => owner.Run(Delete)));
             if (uri is not null)
             {
                 var open = new Button { Content = L10n.Text("在默认浏览器中打开") };
@@ -103,7 +103,7 @@ public sealed partial class MainWindow
             window.AppWindow.Resize(new SizeInt32(860, 680));
             window.Closed += (_, _) =>
             {
-                if (ReferenceEquals(kl.previewWindow, window)) kl.previewWindow = null;
+                if (ReferenceEquals(owner.previewWindow, window)) owner.previewWindow = null;
                 browser?.Close();
             };
         }

@@ -14,24 +14,24 @@ sealed partial class ClipPreview
 {
     private async Task ToggleFavorite(Button favorite)
     {
-        await kl.Action("favourite", new JsonObject { ["clipId"] = Str(clip, "id", "") });
+        await owner.Action("favourite", new JsonObject { ["clipId"] = Str(clip, "id", "") });
         // The icon follows the reloaded clip rather than flipping locally. A missing clip or flag
         // shows the second glyph.
-        var refreshed = kl.clips.FirstOrDefault(c => Str(c, "id", "") == Str(clip, "id", ""));
+        var refreshed = owner.clips.FirstOrDefault(c => Str(c, "id", "") == Str(clip, "id", ""));
         favorite.Content = new FontIcon { Glyph = refreshed?["favourite"]?.GetValue<bool>() == true ? "\uE735" : "\uE734", FontSize = 16 };
     }
 
     private async Task Delete()
     {
-        await kl.DeleteClip(clip);
+        await owner.DeleteClip(clip);
         // Closes only once the clip is gone from the list, so a delete that leaves it keeps the
         // preview open.
-        if (!kl.clips.Any(c => Str(c, "id", "") == Str(clip, "id", ""))) window.Close();
+        if (!owner.clips.Any(c => Str(c, "id", "") == Str(clip, "id", ""))) window.Close();
     }
 
     private async void OpenBrowserLink(object sender, RoutedEventArgs e)
     {
-        await kl.Run(PreviewAction);
+        await owner.Run(PreviewAction);
     }
 }
 }
