@@ -21,8 +21,8 @@ public sealed partial class MainWindow : Window
     /// <summary>
     /// Index 0 is the no-group entry, so it and an empty selection both give "".
     /// </summary>
-    string ChosenGroup(ComboBox groups) => groups.SelectedIndex > 0 ? groups.SelectedItem?.ToString() ?? "" : "";// B31 only accepts a sentinel when the user deliberately chose no group
-    async Task ReviewImports(IReadOnlyList<ImportItem> items) // N15 keeps unsupported and failed items visible while guaranteeing one server save per batch
+    string ChosenGroup(ComboBox groups) => groups.SelectedIndex > 0 ? groups.SelectedItem?.ToString() ?? "" : "";// Only accepts a sentinel when the user deliberately chose no group
+    async Task ReviewImports(IReadOnlyList<ImportItem> items) // Keeps unsupported and failed items visible while guaranteeing one server save per batch
     {
         StackPanel review = new() { Spacing = 16, MinWidth = 400 }; review.Children.Add(Palette.Text(L10n.Text("确认保存后才会加入资料库，取消不会保存此内容。"), 13, false));
         foreach (var i in items)
@@ -67,7 +67,7 @@ public sealed partial class MainWindow : Window
         header.Children.Add(new Image{Width=30,Height=30,Source=new BitmapImage(new Uri(Path.Combine(AppContext.BaseDirectory,"Assets","CliperBrand.png")))});
         var brand = Palette.Text("Clipper", 16, true); brand.VerticalAlignment = VerticalAlignment.Center; Grid.SetColumn(brand, 1); header.Children.Add(brand);
         search.Visibility = searchVisible ? Visibility.Visible : Visibility.Collapsed;
-        // H17 keeps a compact central field that expands only within the stable header; no clip or board content may be collected by this input
+        // Keeps a compact central field that expands only within the stable header; no clip or board content may be collected by this input
         search.MinWidth = 100; search.MaxWidth = 380; search.HorizontalAlignment = HorizontalAlignment.Stretch; search.Width = double.NaN;
         search.CornerRadius = new CornerRadius(11); search.Background = Palette.Soft; search.BorderThickness = new Thickness(0);
         search.Padding = new Thickness(12, 9, 12, 9); search.Margin = new Thickness(12, 0, 0, 0);
@@ -88,7 +88,7 @@ public sealed partial class MainWindow : Window
             Storyboard.SetTarget(animation, syncRotation); Storyboard.SetTargetProperty(animation, "Angle"); syncStoryboard.Children.Add(animation);
         }
         icons.Children.Add(Palette.Icon("\uE721", "搜索", ToggleSearch));
-        // N9 keeps one stable refresh action, swapping arrow, spinner, and check marks without transient toolbar buttons
+        // Keeps one stable refresh action, swapping arrow, spinner, and check marks without transient toolbar buttons
         var sync = Palette.Icon("\uE72C", "立即同步", () => Run(SyncNow));
         sync.Content = syncGlyph; sync.IsEnabled = AccountReady;
         icons.Children.Add(sync);
@@ -133,7 +133,7 @@ public sealed partial class MainWindow : Window
         filter = Palette.Icon("\uE71C", "筛选", () => { });
         filter.Flyout = kindMenu;
         Microsoft.UI.Xaml.Automation.AutomationProperties.SetAutomationId(filter, "library-filter");
-        // H20 keeps All first and opens the existing Flyout; it filters the current server query and syncs no typed text
+        // Keeps All first and opens the existing Flyout; it filters the current server query and syncs no typed text
         Grid.SetColumn(filter, 1); groupsPanel.Children.Add(filter);
 
         var content = new Grid { Padding = new Thickness(6, 10, 6, 10) }; Grid.SetRow(content, 2); body.Children.Add(content);
@@ -141,7 +141,7 @@ public sealed partial class MainWindow : Window
         // left out.
         if (!AccountReady) content.Children.Add(EmptyState(true));
         else { ConfigureHistory(); content.Children.Add(history);
-        // H18 exposes accessible pagers beside the wrapping library; keyboard and screen reader users can page late cards without nested-scroll traps
+        // Exposes accessible pagers beside the wrapping library; keyboard and screen reader users can page late cards without nested-scroll traps
         var prev = Palette.Icon("\uE76B", "向左翻一屏", () => Page(-1)); prev.VerticalAlignment = VerticalAlignment.Center; prev.HorizontalAlignment = HorizontalAlignment.Left; prev.Background = Palette.White; content.Children.Add(prev);
         var next = Palette.Icon("\uE76C", "向右翻一屏", () => Page(1)); next.VerticalAlignment = VerticalAlignment.Center; next.HorizontalAlignment = HorizontalAlignment.Right; next.Background = Palette.White; content.Children.Add(next); }
 
@@ -151,7 +151,7 @@ public sealed partial class MainWindow : Window
         footer.Children.Add(countLabel); Grid.SetColumn(state, 1); state.FontSize = 11; state.Foreground = Palette.Muted; state.TextTrimming = TextTrimming.CharacterEllipsis; state.MaxLines = 1; footer.Children.Add(state);
         var hints = Palette.Text(L10n.Text("← → 选择   空格预览   Enter 复制   Esc 收起"), 11, false); hints.Foreground = Palette.Muted; Grid.SetColumn(hints, 2); footer.Children.Add(hints);
 
-        // B13 listens on the fully populated panel so focus inside SearchBox cannot be captured by the ListView/item shortcut path
+        // Listens on the fully populated panel so focus inside SearchBox cannot be captured by the ListView/item shortcut path
         body.RemoveHandler(UIElement.KeyDownEvent, new KeyEventHandler(PanelKeyDown)); body.AddHandler(UIElement.KeyDownEvent, new KeyEventHandler(PanelKeyDown), true);
         // Clearing the signature means the new list is never matched against the one built for the
         // discarded layout.
