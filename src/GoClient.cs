@@ -13,8 +13,8 @@ public sealed class GoClient : IAsyncDisposable {
     public GoClient(){
         var dir=Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),"DalviNia","vault"); Directory.CreateDirectory(dir);
         pending = new(dir); restoration = new(pending);
-        var e=Path.Combine(AppContext.BaseDirectory,"dalvinia-core.exe");
-        var info=new ProcessStartInfo(e){UseShellExecute=false,RedirectStandardInput=true,RedirectStandardOutput=true,RedirectStandardError=true,CreateNoWindow=true,StandardInputEncoding=new System.Text.UTF8Encoding(false),StandardOutputEncoding=System.Text.Encoding.UTF8}; info.ArgumentList.Add("--vault-dir"); info.ArgumentList.Add(dir);
+        var executable=Path.Combine(AppContext.BaseDirectory,"dalvinia-core.exe");
+        var info=new ProcessStartInfo(executable){UseShellExecute=false,RedirectStandardInput=true,RedirectStandardOutput=true,RedirectStandardError=true,CreateNoWindow=true,StandardInputEncoding=new System.Text.UTF8Encoding(false),StandardOutputEncoding=System.Text.Encoding.UTF8}; info.ArgumentList.Add("--vault-dir"); info.ArgumentList.Add(dir);
         process=Process.Start(info)??throw new IOException(L10n.Text("无法启动 Go 核心")); replies=new(process.StandardOutput.BaseStream);
         // Stderr is drained and discarded so the core cannot block on a full pipe.
         process.ErrorDataReceived+=(_,_)=>{}; process.BeginErrorReadLine();

@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using Microsoft.UI.Text;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
@@ -67,7 +68,7 @@ sealed partial class ClipPreview
     private async Task Authorization()
     {
         // Keeps the previous pairing when status carries no pendingPairing object.
-        pairing = status["pendingPairing"] as System.Text.Json.Nodes.JsonObject ?? pairing;
+        pairing = status["pendingPairing"] as JsonObject ?? pairing;
         var panel = new StackPanel { Spacing = 10 };
         var authNotice = new TextBlock { TextWrapping = TextWrapping.Wrap };
         panel.Children.Add(authNotice);
@@ -84,9 +85,9 @@ sealed partial class ClipPreview
             // its data is imported. A failure is shown in authNotice.
             try
             {
-                await core.Call("recoverVault", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
+                await core.Call("recoverVault", new JsonObject { ["path"] = file.Path });
                 await Refresh();
-                await core.Call("importData", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
+                await core.Call("importData", new JsonObject { ["path"] = file.Path });
                 await Refresh();
             }
             catch (Exception error) { authNotice.Text = L10n.Error(error.Message); }
@@ -109,7 +110,7 @@ sealed partial class ClipPreview
             // one holding this panel.
             try
             {
-                await core.Call("backupVault", new System.Text.Json.Nodes.JsonObject { ["path"] = file.Path });
+                await core.Call("backupVault", new JsonObject { ["path"] = file.Path });
                 authNotice.Text = L10n.Text("恢复文件已导出，请保存到安全位置。");
             }
             catch (Exception error) { authNotice.Text = L10n.Error(error.Message); }
@@ -139,8 +140,8 @@ sealed partial class ClipPreview
             var pairingResult = await core.Call("pairingGrants", null);
             // Accepts a bare array or an object holding requests. Any other shape gives no cancel
             // buttons.
-            var requests = pairingResult as System.Text.Json.Nodes.JsonArray ?? (pairingResult as System.Text.Json.Nodes.JsonObject)?["requests"] as System.Text.Json.Nodes.JsonArray ?? [];
-            foreach (var item in requests.OfType<System.Text.Json.Nodes.JsonObject>())
+            var requests = pairingResult as JsonArray ?? (pairingResult as JsonObject)?["requests"] as JsonArray ?? [];
+            foreach (var item in requests.OfType<JsonObject>())
             {
                 var id = Str(item, "id", "");
                 var cancel = new Button { Content = L10n.Text("取消浏览器授权 ") + id };
@@ -148,7 +149,7 @@ sealed partial class ClipPreview
                 {
                     // The security settings are shown either way, and a failure is reported
                     // through status error instead of being thrown.
-                    try { await core.Call("cancelPairingBrowserGrant", new System.Text.Json.Nodes.JsonObject { ["grantId"] = id }); await Refresh(); await Settings(); }
+                    try { await core.Call("cancelPairingBrowserGrant", new JsonObject { ["grantId"] = id }); await Refresh(); await Settings(); }
                     catch (Exception error) { status["error"] = error.Message; await Settings(); }
                 };
                 panel.Children.Add(cancel);
@@ -164,7 +165,7 @@ sealed partial class ClipPreview
             // a typed code and goes through AuthorizeCode.
             if (text.StartsWith("cliper-pair-v1:"))
             {
-                await core.Call("approvePairingQR", new System.Text.Json.Nodes.JsonObject { ["text"] = text, ["passphrase"] = DeviceSecret.GetOrCreate() });
+                await core.Call("approvePairingQR", new JsonObject { ["text"] = text, ["passphrase"] = DeviceSecret.GetOrCreate() });
                 await Dialog(L10n.Text("授权成功"), new TextBlock { Text = L10n.Text("新设备将自动连接并同步。") }, L10n.Text("完成"));
                 return;
             }

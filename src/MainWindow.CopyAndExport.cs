@@ -1,4 +1,4 @@
-using H.NotifyIcon; using H.NotifyIcon.Core; using Microsoft.UI; using Microsoft.UI.Composition; using Microsoft.UI.Composition.SystemBackdrops; using Microsoft.UI.Windowing; using Microsoft.UI.Xaml; using Microsoft.UI.Xaml.Automation; using Microsoft.UI.Xaml.Controls; using Microsoft.UI.Xaml.Controls.Primitives; using Microsoft.UI.Xaml.Media; using Microsoft.UI.Xaml.Media.Imaging; using Microsoft.UI.Xaml.Shapes; using Microsoft.UI.Xaml.Input; using Microsoft.Windows.AppLifecycle; using System.Text.Json.Nodes; using System.Drawing; using System.Drawing.Imaging; using System.Runtime.InteropServices; using System.Runtime.InteropServices.WindowsRuntime; using System.Security.Cryptography; using System.Text; using System.Text.Json; using System.Diagnostics; using Windows.ApplicationModel.DataTransfer; using Windows.Data.Pdf; using Windows.Globalization; using Windows.Graphics.Imaging; using Windows.Security.Credentials.UI; using Windows.Storage; using Windows.Storage.Streams; using Windows.System; using H.NotifyIcon; using H.NotifyIcon.Core; using WinRT.Interop; using WinUIEx;
+using H.NotifyIcon; using H.NotifyIcon.Core; using Microsoft.UI; using Microsoft.UI.Composition; using Microsoft.UI.Composition.SystemBackdrops; using Microsoft.UI.Windowing; using Microsoft.UI.Xaml; using Microsoft.UI.Xaml.Automation; using Microsoft.UI.Xaml.Controls; using Microsoft.UI.Xaml.Controls.Primitives; using Microsoft.UI.Xaml.Media; using Microsoft.UI.Xaml.Media.Imaging; using Microsoft.UI.Xaml.Shapes; using Microsoft.UI.Xaml.Input; using Microsoft.Windows.AppLifecycle; using System.Text.Json.Nodes; using System.Drawing; using System.Drawing.Imaging; using System.Runtime.InteropServices; using System.Runtime.InteropServices.WindowsRuntime; using System.Security.Cryptography; using System.Text; using System.Text.Json; using System.Diagnostics; using Windows.ApplicationModel.DataTransfer; using Windows.Data.Pdf; using Windows.Globalization; using Windows.Graphics.Imaging; using Windows.Security.Credentials.UI; using Windows.Storage; using Windows.Storage.Streams; using Windows.System; using WinRT.Interop; using WinUIEx;
 using Windows.UI.ViewManagement;
 using ZXing;
 using ZXing.QrCode;
@@ -7,12 +7,12 @@ public sealed partial class MainWindow : Window
 {
     async Task CopyClip(JsonObject clip)
     {
-        var d = (await core.Call("preview", new JsonObject { ["clipId"] = Str(clip, "id") }))as JsonObject ?? new();
+        var preview = (await core.Call("preview", new JsonObject { ["clipId"] = Str(clip, "id") }))as JsonObject ?? new();
         var pack = new DataPackage { RequestedOperation = DataPackageOperation.Copy };
         // HTML is offered only alongside text. Entries without text go through a temporary export
         // as a file or folder, and images are also offered as a bitmap.
-        if (d["text"] != null) { pack.SetText(Str(d, "text")); if (d["html"] != null) pack.SetHtmlFormat(HtmlFormatHelper.CreateHtmlFormat(Str(d, "html"))); }
-        else { var path = await ExportTemporary(clip); if (Directory.Exists(path)) pack.SetStorageItems(new[] { await StorageFolder.GetFolderFromPathAsync(path) }); else { var f = await StorageFile.GetFileFromPathAsync(path); pack.SetStorageItems(new[] { f }); if (ClipPresentation.Kind(clip) == "image") pack.SetBitmap(RandomAccessStreamReference.CreateFromFile(f)); } }
+        if (preview["text"] != null) { pack.SetText(Str(preview, "text")); if (preview["html"] != null) pack.SetHtmlFormat(HtmlFormatHelper.CreateHtmlFormat(Str(preview, "html"))); }
+        else { var path = await ExportTemporary(clip); if (Directory.Exists(path)) pack.SetStorageItems(new[] { await StorageFolder.GetFolderFromPathAsync(path) }); else { var file = await StorageFile.GetFileFromPathAsync(path); pack.SetStorageItems(new[] { file }); if (ClipPresentation.Kind(clip) == "image") pack.SetBitmap(RandomAccessStreamReference.CreateFromFile(file)); } }
         // This custom format marks the entry as written by this app, so it can be told apart from
         // an outside copy.
         pack.SetData("org.dalvinia.own-write", true);
@@ -24,7 +24,7 @@ public sealed partial class MainWindow : Window
         SetNotice(L10n.Text("已复制"));
         if (previewWindow != null) previewWindow.Close();
         // A missing directPaste setting counts as false.
-        await Shell.PasteToPreviousAsync(((status["config"] as JsonObject)?["directPaste"])?.GetValue<bool>() == true);
+        await Shell.PasteToPreviousAsync((status["config"] as JsonObject)?["directPaste"]?.GetValue<bool>() == true);
     }
     
     
@@ -42,7 +42,7 @@ public sealed partial class MainWindow : Window
         deletingAccount=true;
         // The flag resets even if the request throws, and ShowLogin is reached only on success. A
         // missing requestId shows as an empty line.
-        try{var response=await core.Call("requestAccountDeletion",new JsonObject{["confirm"]=true});var result=response as JsonObject;await Refresh();var body=new StackPanel{Spacing=16};body.Children.Add(Palette.Text(L10n.Text("请求已提交至服务器后台处理。本机同步已断开；登记成功不代表清理已经完成。"),13));body.Children.Add(new TextBlock{Text=result?["requestId"]?.ToString()??"",IsTextSelectionEnabled=true});await Dialog(L10n.Text("删除请求已登记"),body,L10n.Text("完成"));}finally{deletingAccount=false;}
+        try{var result=await core.Call("requestAccountDeletion",new JsonObject{["confirm"]=true}) as JsonObject;await Refresh();var body=new StackPanel{Spacing=16};body.Children.Add(Palette.Text(L10n.Text("请求已提交至服务器后台处理。本机同步已断开；登记成功不代表清理已经完成。"),13));body.Children.Add(new TextBlock{Text=result?["requestId"]?.ToString()??"",IsTextSelectionEnabled=true});await Dialog(L10n.Text("删除请求已登记"),body,L10n.Text("完成"));}finally{deletingAccount=false;}
         ShowLogin(false);
     }
     
@@ -60,8 +60,8 @@ public sealed partial class MainWindow : Window
     {
         // DetachStream stops the writer's disposal from closing the stream, and the block ends
         // before the seek.
-        using var s = new InMemoryRandomAccessStream(); { using var writer = new DataWriter(s); writer.WriteBytes(bytes); await writer.StoreAsync(); writer.DetachStream(); }
+        using var stream = new InMemoryRandomAccessStream(); { using var writer = new DataWriter(stream); writer.WriteBytes(bytes); await writer.StoreAsync(); writer.DetachStream(); }
         // Rewind here, because writing left the position at the end.
-        s.Seek(0); var image = new BitmapImage { DecodePixelWidth = width }; await image.SetSourceAsync(s); return image;
+        stream.Seek(0); var image = new BitmapImage { DecodePixelWidth = width }; await image.SetSourceAsync(stream); return image;
     }
 }

@@ -37,7 +37,7 @@ public sealed partial class MainWindow : Window
     /// whichever of them is visible.
     /// </summary>
     internal Window DialogOwner => loginWindow?.AppWindow.IsVisible == true ? loginWindow : settingsWindow?.AppWindow.IsVisible == true ? settingsWindow : previewWindow?.AppWindow.IsVisible == true ? previewWindow : this;
-    internal XamlRoot DialogRoot => ((FrameworkElement)DialogOwner.Content).XamlRoot;
+    internal XamlRoot DialogRoot => DialogOwner.Content.XamlRoot;
 
     public MainWindow()
     {
@@ -299,7 +299,7 @@ public sealed partial class MainWindow : Window
         else
         {
             UpdateSyncIndicator();
-            if (base.AppWindow.IsVisible)
+            if (AppWindow.IsVisible)
             {
                 if (renderedGroups != (status["groups"]?.ToJsonString() ?? "")) UpdateGroups();
                 RenderHistory(false);
@@ -374,7 +374,7 @@ public sealed partial class MainWindow : Window
     internal async Task ExportRecoveryFile()
     {
         var result = await core.Call("exportRecovery", new JsonObject { ["passphrase"] = DeviceSecret.GetOrCreate() });
-        await SaveRecovery((result as JsonObject)!);
+        await SaveRecovery(result as JsonObject);
     }
 
     internal async Task ScanAuthorization()

@@ -127,7 +127,7 @@ public sealed partial class MainWindow : Window
         {
             var selected = kind;
             MenuItem(kindMenu, kind == "" ? "全部类型" : ClipPresentation.KindLabel(kind), () =>
-                { activeKind = selected; if (filter != null) { filter.Foreground = selected == "" ? Palette.Blue : Palette.Blue; ToolTipService.SetToolTip(filter, selected == "" ? L10n.Text("全部类型") : ClipPresentation.KindLabel(selected)); } RenderHistory(true); });
+                { activeKind = selected; if (filter != null) { filter.Foreground = Palette.Blue; ToolTipService.SetToolTip(filter, selected == "" ? L10n.Text("全部类型") : ClipPresentation.KindLabel(selected)); } RenderHistory(true); });
         }
         TrackMenu(kindMenu);
         filter = Palette.Icon("\uE71C", "筛选", () => { });
